@@ -23,6 +23,7 @@ public class ConfirmationPopUp : MonoBehaviour {
         // Marks the selected gun as owned; "Gun_N" equal to 1 is what GunSelection reads as
         // purchased.
         PlayerPrefs.SetInt("Gun_" + Singleton<GameController>.Instance.SelectedGun, 1);
+        Constants.SetTotalCash(-15000);
     }
     public void NoBtn()
     {

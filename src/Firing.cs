@@ -22,6 +22,9 @@ public class Firing : MonoBehaviour {
     void Update() {
         if (Input.GetKeyDown(KeyCode.F))
         {
+            shoot();
+            MazzleImg_Enable();
+            EnemyCamera.isfirePressed = true;
         }
 	}
 

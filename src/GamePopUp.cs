@@ -109,6 +109,7 @@ public class GamePopUp : MonoBehaviour {
     }
     public void GunEnableOrDisable(bool val)
     {
+        FindObjectOfType<Firing>().Gun.SetActive(val);
     }
 
     #region Ads show

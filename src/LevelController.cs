@@ -5,9 +5,31 @@ public class LevelController : MonoBehaviour
     public int[] totalNoOffEnemies;
     public int[] EnemiesGenerateSpeed;
     public static int EachLevelEnemies;
+    public Transform[] spowningPoints;
+    bool[] spowningPointTaken;
     void Awake()
     {
+        spowningPointTaken = new bool[spowningPoints.Length];
         CheckToLoadLevel();
+    }
+    /// <summary>
+    /// Takes the first free spawning point and returns its index, or -1 when all are taken.
+    /// </summary>
+    public int TakeSpowningPoint()
+    {
+        for (int i = 0; i < spowningPointTaken.Length; i++)
+        {
+            if (!spowningPointTaken[i])
+            {
+                spowningPointTaken[i] = true;
+                return i;
+            }
+        }
+        return -1;
+    }
+    public void SpowningPointFree(int index)
+    {
+        spowningPointTaken[index] = false;
     }
     /// <summary>
     /// Mission 1 uses the level number minus one as the array index; for example level 3 reads
