@@ -38,11 +38,11 @@ public static class Example
         {
             case null: break;
             case "arrow": Tap<GunSelection>(g => g.ArrowPressed()); break;
-            case "buy": Tap<GunSelection>(g => g.BuyBtnPressed()); break;
-            case "play": Tap<GunSelection>(g => g.PlayBtnPressed()); break;
-            case "yes": Tap<ConfirmationPopUp>(c => c.YesBtn()); break;
-            case "no": Tap<ConfirmationPopUp>(c => c.NoBtn()); break;
-            case "close": Tap<MainMenuUiController>(m => m.ClosePopUp()); break;
+            case "buy": Tap<GunSelection>(g => g.BuyBtnPressed(), g => g.buybtn.activeSelf); break;
+            case "play": Tap<GunSelection>(g => g.PlayBtnPressed(), g => g.playbtn.activeSelf); break;
+            case "yes": Tap<ConfirmationPopUp>(c => c.YesBtn(), c => c.confirmationPanel.activeSelf); break;
+            case "no": Tap<ConfirmationPopUp>(c => c.NoBtn(), c => c.confirmationPanel.activeSelf); break;
+            case "close": Tap<MainMenuUiController>(m => m.ClosePopUp(), m => !m.gunselectionUI.activeSelf); break;
             case "pause": Tap<GamePopUp>(p => p.PauseBtnClicked()); break;
             case "fire": Input.keysDown.Add(KeyCode.F); Step(); break;
             case "drag":
@@ -65,10 +65,10 @@ public static class Example
         }
     }
 
-    static void Tap<T>(Action<T> press) where T : UnityEngine.Object
+    static void Tap<T>(Action<T> press, Func<T, bool> onScreen = null) where T : UnityEngine.Object
     {
         T button = UnityEngine.Object.FindObjectOfType<T>();
-        if (button == null)
+        if (button == null || onScreen?.Invoke(button) == false)
         {
             Console.WriteLine("that button is not on the screen");
             return;
@@ -149,7 +149,7 @@ public static class Example
         level.EnemiesGenerateSpeed = new int[28];
         for (int i = 0; i < 28; i++)
         {
-            level.totalNoOffEnemies[i] = 3 + i % 14 + i / 14;
+            level.totalNoOffEnemies[i] = 3 + i % 14;
             level.EnemiesGenerateSpeed[i] = 30 - i;
         }
         level.spowningPoints = Enumerable.Range(0, 4).Select(i => Make("SpowningPoint_" + i, level.transform, -150 + 100 * i, 0, 50).transform).ToArray();
