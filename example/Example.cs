@@ -197,14 +197,20 @@ public static class Example
         Make("Background", null).AddComponent<BgController>().bgTexture = new[] { new Sprite { name = "bg_city" } };
     }
 
+    static GameObject Character(string name, string tag)
+    {
+        GameObject g = Host.Prefab(Make(name, null));
+        g.tag = tag;
+        g.transform.localScale = new Vector3(40, 80, 10);
+        g.AddComponent<Animator>();
+        g.AddComponent<AudioSource>();
+        g.AddComponent<BoxCollider>();
+        return g;
+    }
+
     static GameObject Enemy(string name)
     {
-        GameObject e = Host.Prefab(Make(name, null));
-        e.tag = "Enemy";
-        e.transform.localScale = new Vector3(40, 80, 10);
-        e.AddComponent<Animator>();
-        e.AddComponent<AudioSource>();
-        e.AddComponent<BoxCollider>();
+        GameObject e = Character(name, "Enemy");
         CharacterMovement enemy = e.AddComponent<CharacterMovement>();
         enemy.EnemyBody = Make("Body", e.transform);
         enemy.EnemyBody.AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { Cloth("uniform") };
@@ -222,12 +228,7 @@ public static class Example
 
     static GameObject Civilian(string name)
     {
-        GameObject c = Host.Prefab(Make(name, null));
-        c.tag = "Civilian";
-        c.transform.localScale = new Vector3(40, 80, 10);
-        c.AddComponent<Animator>();
-        c.AddComponent<AudioSource>();
-        c.AddComponent<BoxCollider>();
+        GameObject c = Character(name, "Civilian");
         CivilianController civilian = c.AddComponent<CivilianController>();
         civilian.civilAudio = new[] { Clip("shout_help"), Clip("shout_dont_shoot") };
         civilian.CivilTexture = Enumerable.Range(0, 4).Select(i => Cloth("cloth_" + i)).ToArray();
