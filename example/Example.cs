@@ -90,6 +90,7 @@ public static class Example
         if (g.GetComponent<Text>() != null) seen += " \"" + g.GetComponent<Text>().text + "\"";
         if (g.GetComponent<Image>() != null) seen += " fill " + g.GetComponent<Image>().fillAmount;
         if (g.GetComponent<Animator>() != null) seen += " [" + string.Join(" ", g.GetComponent<Animator>().parameters.Where(p => p.Value).Select(p => p.Key)) + "]";
+        if (g.GetComponent<SkinnedMeshRenderer>() != null) seen += " wears " + string.Join(" ", g.GetComponent<SkinnedMeshRenderer>().materials.Select(m => m.mainTexture.name));
         if (g.GetComponent<AudioSource>()?.lastPlayed != null) seen += " sound " + g.GetComponent<AudioSource>().lastPlayed.name;
         Console.WriteLine(indent + g.name + " " + g.transform.position + seen);
         foreach (Transform child in g.transform.children) Show(child.gameObject, indent + "  ");

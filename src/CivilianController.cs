@@ -26,9 +26,9 @@ public class CivilianController : MonoBehaviour {
         GetComponent<AudioSource>().clip = civilAudio[IndexAnimator-1];
         GetComponent<AudioSource>().Play();
         anim.SetBool("canShout" + IndexAnimator, true);
-        // Only the exact name "Civilian_Male" uses the second material slot and four textures;
+        // Only a name starting with "Civilian_Male" uses the second material slot and four textures;
         // every other name uses the main material and two.
-        if (gameObject.name == "Civilian_Male") {
+        if (gameObject.name.StartsWith("Civilian_Male")) {
             int random = Random.Range(0, 2);
             if (random == 0)
             {

@@ -274,6 +274,8 @@ public class JobTests
         Assert.Equal(3, Find<LevelController>().TakeSpowningPoint());
         Run("wait 1");
         Assert.Empty(Tagged("Civilian"));
+        GameObject male = (GameObject)UnityEngine.Object.Instantiate(Find<GameSceneController>().civilianPrefabs[0], new Vector3(0, 0, 50), Quaternion.identity);
+        Assert.Contains(male.GetComponent<CivilianController>().upperBody.materials[1].mainTexture.name, new[] { "cloth_0", "cloth_2" });
     }
 
     [Fact]
