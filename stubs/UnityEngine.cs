@@ -263,19 +263,17 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
         public AudioClip lastPlayed { get; private set; }
-        public void Play() { isPlaying = true; lastPlayed = clip; }
-        public void Stop() => isPlaying = false;
+        public void Play() => lastPlayed = clip;
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => lastPlayed = clip;
     }
 
     public class Rigidbody : Component
     {
         public Vector3 force { get; private set; }
-        public Vector3 torque { get; private set; }
         public void AddRelativeForce(Vector3 f) => force += f;
-        public void AddTorque(Vector3 t) => torque += t;
+        public void AddTorque(Vector3 t) { }
     }
 
     public class SkinnedMeshRenderer : Component
