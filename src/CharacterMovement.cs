@@ -43,8 +43,7 @@ public class CharacterMovement : MonoBehaviour {
     /// branch.
     /// </summary>
     void SpecialSound() {
-        string enemyName_Str = gameObject.name;
-        string[] enemyName = enemyName_Str.Split('_');       
+        string[] enemyName = gameObject.name.Split('_');       
         if (enemyName[0] == "1Enemy")
         {
             print("Hey you sound plays ...............");         
@@ -151,8 +150,7 @@ public class CharacterMovement : MonoBehaviour {
     /// </summary>
     void EnemyDestroy() {
         Destroy(gameObject);
-        string enemyName_Str = gameObject.name;
-        string[] enemyName = enemyName_Str.Split('_');
+        string[] enemyName = gameObject.name.Split('_');
         // The name must have the form prefix_index, with the spawn index after the first
         // underscore, or the conversion throws.
         int spowningIndex = System.Convert.ToInt16(enemyName[1]);

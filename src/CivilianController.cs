@@ -50,12 +50,10 @@ public class CivilianController : MonoBehaviour {
 	void Start () {
         timer = 5f;
         gameSceneController = FindObjectOfType<GameSceneController>();
-        string enemyName_Str = gameObject.name;
-        string[] enemyName = enemyName_Str.Split('_');
+        string[] enemyName = gameObject.name.Split('_');
         // The name must have at least three underscore-separated parts, with the third holding the
         // spawn point index.
-        int counterPos = System.Convert.ToInt16(enemyName[2]);
-        spowningPointIndex = counterPos;
+        spowningPointIndex = System.Convert.ToInt16(enemyName[2]);
         playerPos = GameObject.FindGameObjectWithTag("PlayerPosition");
         if (!Constants.isSoundOn()) {
                 GetComponent<AudioSource>().Stop();

@@ -50,8 +50,7 @@ public class EnemyCamera : MonoBehaviour {
                     {
                         hit.collider.gameObject.GetComponent<CharacterMovement>().SendMessage("Update_EnemyHealth", fireRate, SendMessageOptions.DontRequireReceiver);
                         hit.collider.gameObject.GetComponent<CharacterMovement>().SendMessage("EnemyBloodShow", SendMessageOptions.DontRequireReceiver);
-                        string enemyName_Str = hit.collider.gameObject.name;
-                        string[] enemyName = enemyName_Str.Split('_');
+                        string[] enemyName = hit.collider.gameObject.name.Split('_');
                         if (enemyName[0] == "1Enemy")
                         {
                             StartCoroutine(CoinsShow1(hit.collider.transform));
