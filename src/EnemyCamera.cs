@@ -10,25 +10,25 @@ public class EnemyCamera : MonoBehaviour {
     public static bool isfirePressed = false;
     public GameObject cross_hair;
     public Camera uiCamera;
-    int fireRate;
+    int damagePerHit;
 	// Use this for initialization
 	void Start () {
         playerController = GameObject.FindGameObjectWithTag("Player1").GetComponent<PlayerController>();
         isfirePressed = false;
-        SetFireRateToKillEnemy();
+        SetDamagePerHit();
 	}
-    void SetFireRateToKillEnemy()
+    void SetDamagePerHit()
     {
         // Gun 0 deals 20 per hit and any other gun 35, so an enemy at 100 health needs 5 or 3
         // hits.
         int selectedGun = Singleton<GameController>.Instance.SelectedGun;
         if (selectedGun == 0)
         {
-            fireRate = 20;
+            damagePerHit = 20;
         }
         else
         {
-            fireRate = 35;
+            damagePerHit = 35;
         }
     }
 	// Update is called once per frame
@@ -48,7 +48,7 @@ public class EnemyCamera : MonoBehaviour {
                     // the game.
                     if (!playerController.IsReload)
                     {
-                        hit.collider.gameObject.GetComponent<CharacterMovement>().SendMessage("Update_EnemyHealth", fireRate, SendMessageOptions.DontRequireReceiver);
+                        hit.collider.gameObject.GetComponent<CharacterMovement>().SendMessage("Update_EnemyHealth", damagePerHit, SendMessageOptions.DontRequireReceiver);
                         hit.collider.gameObject.GetComponent<CharacterMovement>().SendMessage("EnemyBloodShow", SendMessageOptions.DontRequireReceiver);
                         string[] enemyName = hit.collider.gameObject.name.Split('_');
                         if (enemyName[0] == "1Enemy")
