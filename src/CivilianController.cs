@@ -50,10 +50,10 @@ public class CivilianController : MonoBehaviour {
 	void Start () {
         timer = 5f;
         gameSceneController = FindObjectOfType<GameSceneController>();
-        string[] enemyName = gameObject.name.Split('_');
+        string[] civilianName = gameObject.name.Split('_');
         // The name must have at least three underscore-separated parts, with the third holding the
         // spawn point index.
-        spowningPointIndex = System.Convert.ToInt16(enemyName[2]);
+        spowningPointIndex = System.Convert.ToInt16(civilianName[2]);
         playerPos = GameObject.FindGameObjectWithTag("PlayerPosition");
         if (!Constants.isSoundOn()) {
                 GetComponent<AudioSource>().Stop();
