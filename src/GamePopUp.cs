@@ -16,7 +16,7 @@ public class GamePopUp : MonoBehaviour {
     /// the level-clear popup.
     /// </summary>
     bool OncePlay = true;
-    bool OncePlay1 = true;
+    bool OncePlayGameOver = true;
 
     void Awake()
     {
@@ -53,10 +53,10 @@ public class GamePopUp : MonoBehaviour {
     {
         // The game is paused even when the popup was already shown.
         Time.timeScale = 0f;
-        if (OncePlay1)
+        if (OncePlayGameOver)
         {
             PopUpShow(gameOver);
-            OncePlay1 = false;
+            OncePlayGameOver = false;
         }
         if(IntegrationManager.Instance != null)
         IntegrationManager.Instance.Analytics.LogScreen("Game Over");
