@@ -54,15 +54,15 @@ public static class Constants {
     /// <summary>
     /// Same rule as cash: the amount is added and the result is clamped at zero.
     /// </summary>
-    public static void SetTotalMediPack(int newCash)
+    public static void SetTotalMediPack(int newMediPack)
     {
-        int oldCash = GetTotalMediPack();
-        oldCash += newCash;
-        if (oldCash < 0)
+        int oldMediPack = GetTotalMediPack();
+        oldMediPack += newMediPack;
+        if (oldMediPack < 0)
         {
-            oldCash = 0;
+            oldMediPack = 0;
         }
-        PlayerPrefs.SetInt("TotalMediPack",oldCash);
+        PlayerPrefs.SetInt("TotalMediPack",oldMediPack);
     }
     public static int GetTotalMediPack()
     {
